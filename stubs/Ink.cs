@@ -1,0 +1,60 @@
+// Stand-in for the ink C# runtime: each call is handed on to inkjs, the ink runtime's JavaScript
+// port (ink.js beside the program), running in Jint.
+using Jint;
+using Jint.Native;
+
+namespace Ink.Runtime
+{
+	public class Story
+	{
+		internal static readonly Engine engine = new Engine().Execute(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ink.js")));
+
+		readonly JsValue story;
+
+		public Story(string json)
+		{
+			story = engine.Construct(engine.Evaluate("inkjs.Story"), json);
+			variablesState = new VariablesState(story);
+		}
+
+		public VariablesState variablesState { get; }
+
+		public bool canContinue => story.Get("canContinue").AsBoolean();
+
+		public List<Choice> currentChoices => story.Get("currentChoices").AsArray().Select(choice => new Choice { text = choice.Get("text").AsString() }).ToList();
+
+		public string Continue() => Call("Continue").AsString();
+
+		public void ChooseChoiceIndex(int index) => Call("ChooseChoiceIndex", index);
+
+		public void ResetState() => Call("ResetState");
+
+		JsValue Call(string method, params object[] arguments) => engine.Invoke(story.Get(method), story, arguments);
+	}
+
+	public class Choice
+	{
+		public string text;
+	}
+
+	public class VariablesState
+	{
+		readonly JsValue story;
+
+		internal VariablesState(JsValue story)
+		{
+			this.story = story;
+		}
+
+		// ink keeps whole numbers as ints, so an int variable comes back as an int.
+		public object this[string variableName]
+		{
+			get
+			{
+				JsValue state = story.Get("variablesState");
+				JsValue value = Story.engine.Invoke(state.Get("GetVariableWithName"), state, new object[] { variableName });
+				return value.Get("valueType").AsNumber() == 0 ? (int)value.Get("value").AsNumber() : value.Get("value").ToObject();
+			}
+		}
+	}
+}
