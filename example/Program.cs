@@ -38,6 +38,7 @@ public class Game
 		AddText("Label", choice, "");
 		choice.AddComponent<HorizontalLayoutGroup>();
 		Set("button", choice.AddComponent<Button>());
+		// As in the scene, Play also hides the menu, which OpenMenu shows again.
 		AddButton("Play", manager.menu, story.StartStory).GetComponent<Button>().onClick.AddListener(() => manager.menu.SetActive(false));
 		AddButton("Reset", panel, story.ResetStory);
 		AddButton("Menu", panel, manager.OpenMenu);

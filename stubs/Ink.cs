@@ -46,7 +46,7 @@ namespace Ink.Runtime
 			this.story = story;
 		}
 
-		// ink keeps whole numbers as ints, so an int variable comes back as an int.
+		// ink keeps whole numbers as ints (valueType 0), so an int variable comes back as an int.
 		public object this[string variableName]
 		{
 			get
