@@ -7,7 +7,7 @@ namespace Ink.Runtime
 {
 	public class Story
 	{
-		internal static readonly Engine engine = new Engine().Execute(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ink.js")));
+		static readonly Engine engine = new Engine().Execute(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "ink.js")));
 
 		readonly JsValue story;
 
@@ -23,13 +23,13 @@ namespace Ink.Runtime
 
 		public List<Choice> currentChoices => story.Get("currentChoices").AsArray().Select(choice => new Choice { text = choice.Get("text").AsString() }).ToList();
 
-		public string Continue() => Call("Continue").AsString();
+		public string Continue() => Call(story, "Continue").AsString();
 
-		public void ChooseChoiceIndex(int index) => Call("ChooseChoiceIndex", index);
+		public void ChooseChoiceIndex(int index) => Call(story, "ChooseChoiceIndex", index);
 
-		public void ResetState() => Call("ResetState");
+		public void ResetState() => Call(story, "ResetState");
 
-		JsValue Call(string method, params object[] arguments) => engine.Invoke(story.Get(method), story, arguments);
+		internal static JsValue Call(JsValue target, string method, params object[] arguments) => engine.Invoke(target.Get(method), target, arguments);
 	}
 
 	public class Choice
@@ -51,8 +51,7 @@ namespace Ink.Runtime
 		{
 			get
 			{
-				JsValue state = story.Get("variablesState");
-				JsValue value = Story.engine.Invoke(state.Get("GetVariableWithName"), state, new object[] { variableName });
+				JsValue value = Story.Call(story.Get("variablesState"), "GetVariableWithName", variableName);
 				return value.Get("valueType").AsNumber() == 0 ? (int)value.Get("value").AsNumber() : value.Get("value").ToObject();
 			}
 		}
